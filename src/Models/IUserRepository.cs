@@ -1,0 +1,9 @@
+using System.Web;
+
+namespace ElectroMart.Models
+{
+    public interface IUserRepository
+    {
+        void save(User u);
+    }
+}
