@@ -50,7 +50,7 @@ namespace ElectroMart.Controllers
                     {
                         HttpPostedFileBase imgs = Request.Files[0];
                         string pic = System.IO.Path.GetFileName(imgs.FileName);
-                        string pathh = Server.MapPath("~\\images\\" + pic);
+                        string pathh = Server.MapPath("~/images/" + pic);
                         imgs.SaveAs(pathh);
                         u.Picture = pic;
                     }
@@ -96,7 +96,7 @@ namespace ElectroMart.Controllers
                     {
                         HttpPostedFileBase file = Request.Files[0];
                         string filepicture = System.IO.Path.GetFileName(file.FileName);
-                        string pathp = Server.MapPath("~\\images\\" + filepicture);
+                        string pathp = Server.MapPath("~/images/" + filepicture);
                         file.SaveAs(pathp);
                         p.Picture = filepicture;
                     }
@@ -127,7 +127,7 @@ namespace ElectroMart.Controllers
             {
                 HttpPostedFileBase file = Request.Files[0];
                 string filepicture = System.IO.Path.GetFileName(file.FileName);
-                string pathp = Server.MapPath("~\\images\\" + filepicture);
+                string pathp = Server.MapPath("~/images/" + filepicture);
                 file.SaveAs(pathp);
                 p.Picture = filepicture;
                 p_repo.save(p);

@@ -96,7 +96,13 @@ namespace ElectroMart.Controllers
         }
         public ActionResult SaveChanges(User u)
         {
-          
+            if (ModelState.IsValid)
+            {
+                string uName = (string)Session["user"];
+                Database1Entities3 d = new Database1Entities3();
+                d.Users.Where(x => x.Username.Equals(uName)).First().Password = u.Password;
+                d.SaveChanges();
+            }
             return RedirectToAction("Home_Page" , "Home");
         }
         [HttpPost]
@@ -118,7 +124,7 @@ namespace ElectroMart.Controllers
                     {
                         HttpPostedFileBase imgs = Request.Files[0];
                         string pic = System.IO.Path.GetFileName(imgs.FileName);
-                        string pathh = Server.MapPath("~\\images\\" + pic);
+                        string pathh = Server.MapPath("~/images/" + pic);
                         imgs.SaveAs(pathh);
                         u.Picture = pic;
                     }
