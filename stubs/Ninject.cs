@@ -50,8 +50,10 @@ namespace Ninject
             Func<IKernel, object> binding;
             if (bindings.TryGetValue(service, out binding))
                 return binding(this);
+            if (service.IsAbstract || service.ContainsGenericParameters)
+                return null;
             var constructor = service.GetConstructors().OrderByDescending(c => c.GetParameters().Length).FirstOrDefault();
-            if (constructor == null || service.IsAbstract || service.ContainsGenericParameters)
+            if (constructor == null)
                 return null;
             return constructor.Invoke(constructor.GetParameters().Select(p => Get(p.ParameterType)).ToArray());
         }
