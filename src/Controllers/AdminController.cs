@@ -16,6 +16,15 @@ namespace ElectroMart.Controllers
             repo = user;
             p_repo = prod;
         }
+        // Only a signed-in admin reaches the admin pages and actions
+        protected override void OnAuthorization(AuthorizationContext filterContext)
+        {
+            string uName = (string)Session["user"];
+            if(!new Database1Entities3().Users.Any(x => x.Username == uName && x.AccType == "Admin"))
+            {
+                filterContext.Result = RedirectToAction("Signin", "User");
+            }
+        }
         // GET: Admin
         public ActionResult Home_Page()
         {
@@ -49,7 +58,7 @@ namespace ElectroMart.Controllers
                     if(u.Picture != null)
                     {
                         HttpPostedFileBase imgs = Request.Files[0];
-                        string pic = System.IO.Path.GetFileName(imgs.FileName);
+                        string pic = Guid.NewGuid() + System.IO.Path.GetExtension(imgs.FileName);
                         string pathh = Server.MapPath("~/images/" + pic);
                         imgs.SaveAs(pathh);
                         u.Picture = pic;
@@ -80,6 +89,8 @@ namespace ElectroMart.Controllers
             return View(p);
         }
 
+        [HttpPost]
+        [ValidateAntiForgeryToken]
         public ActionResult Modify_Prod_DB(Product p)
         {
             if(ModelState.IsValid)
@@ -95,7 +106,7 @@ namespace ElectroMart.Controllers
                     else
                     {
                         HttpPostedFileBase file = Request.Files[0];
-                        string filepicture = System.IO.Path.GetFileName(file.FileName);
+                        string filepicture = Guid.NewGuid() + System.IO.Path.GetExtension(file.FileName);
                         string pathp = Server.MapPath("~/images/" + filepicture);
                         file.SaveAs(pathp);
                         p.Picture = filepicture;
@@ -114,6 +125,8 @@ namespace ElectroMart.Controllers
             }
             return RedirectToAction("Edit_Products", "Admin");
         }
+        [HttpPost]
+        [ValidateAntiForgeryToken]
         public ActionResult DeleteProduct(int id)
         {
             p_repo.delete(id);
@@ -126,14 +139,14 @@ namespace ElectroMart.Controllers
             if(ModelState.IsValid)
             {
                 HttpPostedFileBase file = Request.Files[0];
-                string filepicture = System.IO.Path.GetFileName(file.FileName);
+                string filepicture = Guid.NewGuid() + System.IO.Path.GetExtension(file.FileName);
                 string pathp = Server.MapPath("~/images/" + filepicture);
                 file.SaveAs(pathp);
                 p.Picture = filepicture;
                 p_repo.save(p);
                 return RedirectToAction("Home_Page", "Admin");
             }
-            return RedirectToAction("Add_Admin", "Admin");
+            return RedirectToAction("Add_Product", "Admin");
         }
     }
 }

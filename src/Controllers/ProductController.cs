@@ -9,7 +9,7 @@ namespace ElectroMart.Controllers
 {
     public class ProductController : Controller
     {
-        private static List<Product> list = new List<Product>();
+        private List<Product> list { get { return (List<Product>)(Session["cart"] ?? (Session["cart"] = new List<Product>())); } }
         // GET: Product
         public ActionResult Index()
         {
@@ -44,7 +44,10 @@ namespace ElectroMart.Controllers
             int item_id = int.Parse(Request["item_id"]);
             Database1Entities3 d = new Database1Entities3();
             Product k = d.Products.Find(item_id);
-            list.Add(k);
+            if (k != null)
+            {
+                list.Add(k);
+            }
             return RedirectToAction("Home_Page", "Home");
         }
 

@@ -2,6 +2,7 @@ using ElectroMart.Models;
 using System;
 using System.Linq;
 using System.Web;
+using System.Web.Helpers;
 using System.Web.Mvc;
 
 namespace ElectroMart.Controllers
@@ -56,13 +57,13 @@ namespace ElectroMart.Controllers
                 {
                     return RedirectToAction("Signin", "User");
                 }
-                if(u2.Password.Equals(pass) && u2.AccType.Equals("User"))
+                if(Crypto.VerifyHashedPassword(u2.Password, pass) && u2.AccType.Equals("User"))
                 {
                     //session
                     Session["user"] = uName;
                     return RedirectToAction("Home_Page", "Home");
                 }
-                else if(u2.Password.Equals(pass) && u2.AccType.Equals("Admin"))
+                else if(Crypto.VerifyHashedPassword(u2.Password, pass) && u2.AccType.Equals("Admin"))
                 {
                     //session
                     Session["user"] = uName;
@@ -100,7 +101,7 @@ namespace ElectroMart.Controllers
             {
                 string uName = (string)Session["user"];
                 Database1Entities3 d = new Database1Entities3();
-                d.Users.Where(x => x.Username.Equals(uName)).First().Password = u.Password;
+                d.Users.Where(x => x.Username.Equals(uName)).First().Password = Crypto.HashPassword(u.Password);
                 d.SaveChanges();
             }
             return RedirectToAction("Home_Page" , "Home");
@@ -123,7 +124,12 @@ namespace ElectroMart.Controllers
                     if (u.Picture != null)
                     {
                         HttpPostedFileBase imgs = Request.Files[0];
-                        string pic = System.IO.Path.GetFileName(imgs.FileName);
+                        string ext = System.IO.Path.GetExtension(imgs.FileName).ToLower();
+                        if (!new[] { ".png", ".jpg", ".jpeg", ".gif" }.Contains(ext))
+                        {
+                            return RedirectToAction("Signup", "User");
+                        }
+                        string pic = Guid.NewGuid() + ext;
                         string pathh = Server.MapPath("~/images/" + pic);
                         imgs.SaveAs(pathh);
                         u.Picture = pic;

@@ -1,4 +1,5 @@
 using System.Web;
+using System.Web.Helpers;
 
 
 namespace ElectroMart.Models
@@ -9,6 +10,7 @@ namespace ElectroMart.Models
         {
             using (var d = new Database1Entities3())
             {
+                u.Password = Crypto.HashPassword(u.Password);
                 d.Users.Add(u);
                 d.SaveChanges();
             }
