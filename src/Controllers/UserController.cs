@@ -57,13 +57,14 @@ namespace ElectroMart.Controllers
                 {
                     return RedirectToAction("Signin", "User");
                 }
-                if(Crypto.VerifyHashedPassword(u2.Password, pass) && u2.AccType.Equals("User"))
+                bool passOk = Crypto.VerifyHashedPassword(u2.Password, pass);
+                if(passOk && u2.AccType.Equals("User"))
                 {
                     //session
                     Session["user"] = uName;
                     return RedirectToAction("Home_Page", "Home");
                 }
-                else if(Crypto.VerifyHashedPassword(u2.Password, pass) && u2.AccType.Equals("Admin"))
+                else if(passOk && u2.AccType.Equals("Admin"))
                 {
                     //session
                     Session["user"] = uName;
