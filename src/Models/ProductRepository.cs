@@ -29,16 +29,11 @@ namespace ElectroMart.Models
 
         public void delete(int id)
         {
-            Database1Entities3 d = new Database1Entities3();
-            try
+            using (var d = new Database1Entities3())
             {
                 Product p = d.Products.Where(x => x.Id == id).First();
                 d.Products.Remove(p);
                 d.SaveChanges();
-            }
-            finally
-            {
-                if (d != null) d.Dispose();
             }
         }
     }
