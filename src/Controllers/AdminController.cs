@@ -75,18 +75,14 @@ namespace ElectroMart.Controllers
 
         public ActionResult Edit_Products()
         {
-            List<Product> p_d = new List<Product>();
             Database1Entities3 d = new Database1Entities3();
-            p_d = d.Products.ToList<Product>();
-            return View(p_d);
+            return View(d.Products.ToList<Product>());
         }
 
         public ActionResult ModifyProduct(int id)
         {
-            Product p = new Product();
             Database1Entities3 d = new Database1Entities3();
-            p = d.Products.Where(x => x.Id == id).First();
-            return View(p);
+            return View(d.Products.Where(x => x.Id == id).First());
         }
 
         [HttpPost]
@@ -111,14 +107,12 @@ namespace ElectroMart.Controllers
                         file.SaveAs(pathp);
                         p.Picture = filepicture;
                     }
-                    k = p;
-                    p_repo.Modify(k);
+                    p_repo.Modify(p);
                     return RedirectToAction("Home_Page", "Admin");
                 }
                 else
                 {
-                    k = p;
-                    p_repo.Modify(k);
+                    p_repo.Modify(p);
                     return RedirectToAction("Home_Page", "Admin");
                 }
                     

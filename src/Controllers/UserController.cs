@@ -46,7 +46,7 @@ namespace ElectroMart.Controllers
                 string uName = u.Username;
                 string pass = u.Password;
                 Database1Entities3 d = new Database1Entities3();
-                User u2 = new User();
+                User u2;
                 try
                 {
                     u2 = d.Users.Where(x => x.Username.Equals(uName)).First();
