@@ -92,12 +92,12 @@ namespace ElectroMart.Controllers
             if(ModelState.IsValid)
             {
                 Database1Entities3 d = new Database1Entities3();
-                Product k = d.Products.Where(x => x.Id == p.Id).First();
+                Product stored = d.Products.Where(x => x.Id == p.Id).First();
                 if(Request.Files.Count != 0)
                 {
                     if(p.Picture == null)
                     {
-                        p.Picture = k.Picture;
+                        p.Picture = stored.Picture;
                     }
                     else
                     {

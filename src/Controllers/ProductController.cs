@@ -43,10 +43,10 @@ namespace ElectroMart.Controllers
             
             int item_id = int.Parse(Request["item_id"]);
             Database1Entities3 d = new Database1Entities3();
-            Product k = d.Products.Find(item_id);
-            if (k != null)
+            Product product = d.Products.Find(item_id);
+            if (product != null)
             {
-                list.Add(k);
+                list.Add(product);
             }
             return RedirectToAction("Home_Page", "Home");
         }
