@@ -64,7 +64,6 @@ namespace ElectroMart.Controllers
         public ActionResult Logout()
         {
             Session.Clear();
-            list.Clear();
             return RedirectToAction("Index", "Home");
         }
 
